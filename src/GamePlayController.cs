@@ -42,7 +42,6 @@ public class GamePlayController : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		this.levelText.GetComponent<Text>().text = "0/" + this.totalHiddenObjects + " Found";
 		Scene scene = SceneManager.GetActiveScene ();
         // Scene names are level numbers, so int.Parse throws if the active scene has any other
         // name.
@@ -50,6 +49,7 @@ public class GamePlayController : MonoBehaviour
         // Must run before InitiateHiddenButtons, which reads the localAxisList entries this fills.
         ReadAxisFromXML();
 		InitiateHiddenButtons ();
+		this.levelText.GetComponent<Text>().text = "0/" + this.totalHiddenObjects + " Found";
 	}
 	
 	// Update is called once per frame
@@ -121,9 +121,9 @@ public class GamePlayController : MonoBehaviour
 		}
 		if (this.foundObjects == this.totalHiddenObjects) {
 			this.ShowWinPopup ();
-			// Progress advances only when the level just won is the furthest unlocked one, so
-			// replaying an earlier level changes nothing.
-			if ((PlayerPrefs.GetInt("currentLevel")) == (PlayerPrefs.GetInt("finishedLevels")))
+			// Progress advances only when the level just won, selectedLevel, is the next one to
+			// clear, so replaying an earlier level changes nothing.
+			if ((PlayerPrefs.GetInt("selectedLevel")) == (PlayerPrefs.GetInt("finishedLevels") + 1))
 			{
 				PlayerPrefs.SetInt("finishedLevels", (PlayerPrefs.GetInt("finishedLevels") + 1));
 			}
@@ -167,9 +167,6 @@ public class GamePlayController : MonoBehaviour
 		winGame.transform.localPosition = new Vector3 (-10, 50, 0);
 		winGame.transform.localScale = new Vector3 (0.5f, 0.5f);
 		winGame.transform.SetAsLastSibling ();
-		if ((PlayerPrefs.GetInt ("selectedLevel")) == (PlayerPrefs.GetInt ("finishedLevel"))) {
-			PlayerPrefs.SetInt ("finishedLevels", (PlayerPrefs.GetInt ("finishedLevels") + 1));
-		}
 	}
 
     /// <summary>

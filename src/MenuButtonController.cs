@@ -27,7 +27,7 @@ public class MenuButtonController : MonoBehaviour {
 
     public void ShareGame()
     {
-		
+		OpenSharePopup ("ShareComment");
     }
 
 	public void Review() 

@@ -89,6 +89,7 @@ public class JobTests {
     public void J03_ConfirmPopupsFollowTheirName() {
         foreach (string[] job in new[] {
             new[] { "Review", "Review", "5-star review", "Opened http://www.google.com" },
+            new[] { "Share", "Share", "share the game", "Opened https://play.google.com/store/apps/dev?id=0000000000000000000" },
             new[] { "More Games", "More Game", "other games", "Opened http://www.facebook.com" } }) {
             Tap(job[0]);
             Assert.Equal(job[1], Top().name);
@@ -202,6 +203,7 @@ public class JobTests {
             Assert.Equal(spot + new Vector3(0, 440), Spot("Button" + i + "B"));
         }
         Assert.Equal(1, PlayerPrefs.GetInt("currentLevel"));
+        Assert.Equal("0/5 Found", Text("Level Text"));
     }
 
     [Fact]
@@ -215,11 +217,20 @@ public class JobTests {
     }
 
     [Fact]
-    public void J14_FifthFindShowsTheWinPopup() {
+    public void J14_FifthFindShowsTheWinPopupAndAdvancesProgressOnce() {
         Tap("Play", "1", "Play");
         FindAll();
         Assert.Equal("5/5 Found", Text("Level Text"));
         Assert.Equal("You found them all!", Text("Win Popup(Clone)"));
+        Assert.Equal(1, PlayerPrefs.GetInt("finishedLevels"));
+        Tap("Levels");
+        Assert.StartsWith("1Y 2G 3L", Page());
+        Tap("1", "Play");
+        FindAll();
+        Assert.Equal(1, PlayerPrefs.GetInt("finishedLevels"));
+        Tap("Next");
+        FindAll();
+        Assert.Equal(2, PlayerPrefs.GetInt("finishedLevels"));
     }
 
     [Fact]
