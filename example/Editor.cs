@@ -129,6 +129,13 @@ public static class Editor {
         return picture;
     }
 
+    // A popup: its message Text first.
+    static GameObject Popup(GameObject holder, string name, string message) {
+        GameObject popup = Make(holder, name);
+        Label(popup, "Message", message);
+        return popup;
+    }
+
     static Sprite Blank(string name) {
         return new Sprite { name = name };
     }
@@ -169,13 +176,11 @@ public static class Editor {
         }
         lockIcon = Picture(holder, "Lock", Blank("Lock"));
 
-        confirmPopup = Make(holder, "Confirm Popup");
-        Label(confirmPopup, "Message", "");
+        confirmPopup = Popup(holder, "Confirm Popup", "");
         AddButton<MenuButtonController>(confirmPopup, "Yes", menu => menu.MoreGame());
         AddButton<MenuButtonController>(confirmPopup, "No", menu => menu.DestroyPopup());
 
-        settingsPopup = Make(holder, "Settings Popup");
-        Label(settingsPopup, "Title", "Settings");
+        settingsPopup = Popup(holder, "Settings Popup", "Settings");
         AddButton<MenuButtonController>(settingsPopup, "Close", menu => menu.DestroyPopup());
 
         startPopup = Make(holder, "Start Popup");
@@ -188,8 +193,7 @@ public static class Editor {
         AddButton<LevelButtonManager>(startPopup, "Play", manager => manager.OnClicked());
         AddButton<MenuButtonController>(startPopup, "Close", menu => menu.DestroyPopup());
 
-        lockedPopup = Make(holder, "Locked Popup");
-        Label(lockedPopup, "Message", "This level is locked");
+        lockedPopup = Popup(holder, "Locked Popup", "This level is locked");
         AddButton<MenuButtonController>(lockedPopup, "Close", menu => menu.DestroyPopup());
 
         GameButtonController difference = AddButton<GameButtonController>(holder, "Difference Button", button => button.FoundDifference());
@@ -197,13 +201,11 @@ public static class Editor {
         difference.greenCircle = Picture(holder, "Green Circle", Blank("Green Circle"));
         differenceButton = difference.gameObject;
 
-        hintPopup = Make(holder, "Hint Popup");
-        Label(hintPopup, "Message", "");
+        hintPopup = Popup(holder, "Hint Popup", "");
         AddButton<GameButtonManager>(hintPopup, "Yes", manager => manager.ShowHint());
         AddButton<GameButtonManager>(hintPopup, "No", manager => manager.DestoryPopup());
 
-        winPopup = Make(holder, "Win Popup");
-        Label(winPopup, "Message", "You found them all!");
+        winPopup = Popup(holder, "Win Popup", "You found them all!");
         AddButton<GameButtonManager>(winPopup, "Next", manager => manager.LoadNextScene());
         AddButton<GameButtonManager>(winPopup, "Retry", manager => manager.ReloadScene());
         AddButton<GameButtonManager>(winPopup, "Levels", manager => manager.BackToLevelSelectScene());
