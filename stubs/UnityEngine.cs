@@ -14,10 +14,7 @@ namespace UnityEngine {
         public virtual string name { get; set; }
 
         public static T Instantiate<T>(T original) where T : Object {
-            GameObject copy = ((GameObject)(Object)original).Copy(null);
-            copy.name = original.name + "(Clone)";
-            GameObject.Wake(copy);
-            return (T)(Object)copy;
+            return Instantiate(original, ((GameObject)(Object)original).transform.position, new Quaternion());
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
