@@ -181,13 +181,14 @@ public class GamePlayController : MonoBehaviour
         int yValue = 0;
         int localIndex = 0;
         bool hasX = false;
-        string filePath = Application.dataPath + "/Resources/imageaxis.xml";
+        // A build packs the Resources folder, so the file is loaded by name and not from a path.
+        TextAsset axisFile = Resources.Load<TextAsset>("imageaxis");
         XmlDocument xmlDoc = new XmlDocument();
         // With no resolver, external DTDs and entities named in the file are not fetched.
         xmlDoc.XmlResolver = null;
-        if (System.IO.File.Exists(filePath))
+        if (axisFile != null)
         {
-            xmlDoc.Load(filePath);
+            xmlDoc.LoadXml(axisFile.text);
             XmlNodeList axisNodes = xmlDoc.SelectSingleNode("root").ChildNodes;
             
             // The foreach casts every child to XmlElement, so a comment or text node under root

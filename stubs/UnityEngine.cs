@@ -3,6 +3,7 @@
 // Awake, OnEnable, Start and OnDisable are called by name, as Unity calls them.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using UnityEngine.SceneManagement;
 
@@ -398,11 +399,6 @@ namespace UnityEngine {
     public static class Application {
         public static event Action quitting;
 
-        // The folder that the program runs from.
-        public static string dataPath {
-            get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); }
-        }
-
         public static void OpenURL(string url) {
             Debug.Log("Opened " + url);
         }
@@ -411,6 +407,19 @@ namespace UnityEngine {
             if (quitting != null) {
                 quitting();
             }
+        }
+    }
+
+    public class TextAsset : Object {
+        public string text;
+    }
+
+    // Reads the text of the file of that name, whatever its extension, in the Resources folder
+    // beside the program; null when there is none.
+    public static class Resources {
+        public static T Load<T>(string path) where T : Object {
+            string[] files = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources"), path + ".*");
+            return files.Length == 0 ? null : (T)(Object)new TextAsset { text = File.ReadAllText(files[0]) };
         }
     }
 

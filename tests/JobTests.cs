@@ -12,6 +12,7 @@ using Xunit;
 
 // Each job of the game, through example/'s scenes and a player's taps, from a fresh start at Home.
 public class JobTests {
+    static readonly string axisFile = Path.Combine(AppContext.BaseDirectory, "Resources", "imageaxis.xml");
     readonly StringWriter log = new StringWriter();
 
     public JobTests() {
@@ -196,7 +197,7 @@ public class JobTests {
         Tap("Play", "1", "Play");
         Assert.Equal("Level 1 Original", Sprite(GameObject.Find("Original Image").transform));
         Assert.Equal("Level 1 Altered", Sprite(GameObject.Find("Revised Image").transform));
-        XElement[] axes = XDocument.Load(Application.dataPath + "/Resources/imageaxis.xml").Root.Elements("AXIS").ToArray();
+        XElement[] axes = XDocument.Load(axisFile).Root.Elements("AXIS").ToArray();
         for (int i = 0; i < 5; i++) {
             Vector3 spot = new Vector3((int)axes[i].Element("X"), (int)axes[i].Element("Y"));
             Assert.Equal(spot, Spot("Button" + i + "A"));
@@ -275,17 +276,16 @@ public class JobTests {
     // Without the file the inspector's spots stay; elements other than AXIS are skipped.
     [Fact]
     public void ReadAxisFromXmlKeepsInspectorSpotsAndSkipsOtherElements() {
-        string file = Application.dataPath + "/Resources/imageaxis.xml";
-        string kept = File.ReadAllText(file);
+        string kept = File.ReadAllText(axisFile);
         try {
-            File.Delete(file);
+            File.Delete(axisFile);
             Tap("Play", "1", "Play");
             Assert.Equal(Vector3.zero, Spot("Button0A"));
-            File.WriteAllText(file, "<root><LEVEL><X>1</X></LEVEL><AXIS><X>7</X><Y>-9</Y></AXIS></root>");
+            File.WriteAllText(axisFile, "<root><LEVEL><X>1</X></LEVEL><AXIS><X>7</X><Y>-9</Y></AXIS></root>");
             Tap("Back", "1", "Play");
             Assert.Equal(new Vector3(7, -9), Spot("Button0A"));
         } finally {
-            File.WriteAllText(file, kept);
+            File.WriteAllText(axisFile, kept);
         }
     }
 }
