@@ -91,6 +91,9 @@ public class GamePlayController : MonoBehaviour
         this.originalImage.GetComponent<Image>().sprite = imageList[2 * (currentLevel - 1)];
         this.revisedImage.GetComponent<Image>().sprite = imageList[2 * currentLevel - 1];
         this.totalHiddenObjects = axisList.Count;
+		// The static list outlives the scene, so the buttons of an earlier load, now destroyed,
+		// are dropped first.
+		buttonLists.Clear ();
 		int count = 0;
 		foreach (Vector3 axis in this.axisList) {
 			if (this.prefabButton != null) {

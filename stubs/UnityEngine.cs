@@ -65,12 +65,22 @@ namespace UnityEngine {
         internal readonly List<Component> components = new List<Component>();
         internal bool kept;
 
-        public bool activeSelf { get; private set; } = true;
+        bool active = true;
+
+        // Touching a destroyed object throws, as in Unity.
+        public bool activeSelf {
+            get {
+                if (destroyed) {
+                    throw new MissingReferenceException("The GameObject '" + name + "' has been destroyed but is still used.");
+                }
+                return active;
+            }
+        }
 
         public Transform transform { get; private set; }
 
         public bool activeInHierarchy {
-            get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+            get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
         // A new object stands at the root of the loaded scene.
@@ -105,13 +115,13 @@ namespace UnityEngine {
         }
 
         public void SetActive(bool value) {
-            if (value == activeSelf || destroyed) {
+            if (value == active || destroyed) {
                 return;
             }
             if (!value) {
                 Send("OnDisable");
             }
-            activeSelf = value;
+            active = value;
             if (value) {
                 Send("OnEnable");
             }
@@ -129,7 +139,7 @@ namespace UnityEngine {
         }
 
         GameObject FindActive(string name) {
-            if (!activeSelf) {
+            if (!active) {
                 return null;
             }
             if (this.name == name) {
@@ -148,7 +158,7 @@ namespace UnityEngine {
         // stay as they are.
         internal GameObject Copy(Transform parent) {
             GameObject copy = new GameObject(name);
-            copy.activeSelf = activeSelf;
+            copy.active = active;
             copy.transform.localPosition = transform.localPosition;
             copy.transform.localScale = transform.localScale;
             foreach (Component component in components) {
@@ -167,7 +177,7 @@ namespace UnityEngine {
 
         internal void Kill() {
             destroyed = true;
-            activeSelf = false;
+            active = false;
             foreach (Component component in components) {
                 component.destroyed = true;
             }
@@ -214,6 +224,11 @@ namespace UnityEngine {
                     return;
                 }
             }
+        }
+    }
+
+    public class MissingReferenceException : Exception {
+        public MissingReferenceException(string message) : base(message) {
         }
     }
 

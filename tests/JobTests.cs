@@ -244,6 +244,8 @@ public class JobTests {
         Assert.Equal("Green Circle(Clone)", GameObject.Find("Button1A").transform.GetChild(0).name);
         Assert.Contains("Video played: rewardedVideo", log.ToString());
         Assert.Null(GameObject.Find("Hint Popup(Clone)"));
+        Tap("Back", "1", "Play", "Hint", "Yes");
+        Assert.Equal("Green Circle(Clone)", GameObject.Find("Button0A").transform.GetChild(0).name);
     }
 
     [Fact]
