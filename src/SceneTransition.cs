@@ -11,10 +11,11 @@ public class SceneTransition : MonoBehaviour
     // Perform the transition
     public void PerformTransition()
     {
-        // A missing or non-positive saved level falls back to scene "1"; scene names are level
-        // numbers.
+        // A missing or non-positive saved level falls back to level 1 in scene "1"; scene names
+        // are level numbers.
         if ( PlayerPrefs.GetInt ( "currentLevel") <=0 ){
 
+            PlayerPrefs.SetInt ( "selectedLevel", 1 );
             SceneManager.LoadScene ( "1" );
 
         } else {

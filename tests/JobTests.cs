@@ -124,6 +124,7 @@ public class JobTests {
     public void J05_ContinueOpensTheLastLevelPlayed() {
         Tap("Continue");
         Assert.Equal("1", Scene());
+        Assert.Equal("0/5 Found", Text("Level Text"));
         PlayerPrefs.SetInt("finishedLevels", 1);
         Tap("Back", "2", "Play", "Back", "Home", "Continue");
         Assert.Equal("2", Scene());
