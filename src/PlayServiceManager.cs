@@ -4,12 +4,19 @@ public class PlayServiceManager : MonoBehaviour {
     private string LEADERBOARD_ID = "Score_Leaderboard";
     private string LEADERBOARD_NAME = "testing leaderboard";
     private int bannerID;
+    private static PlayServiceManager manager;
 
     // Use this for initialization
     void Start()
     {
-        // Kept across scene loads so the banner and the service callbacks outlive the starting
-        // scene.
+        // The first copy is kept across scene loads so the banner and the service callbacks
+        // outlive the starting scene. A copy in a reloaded scene only serves its buttons.
+        if (manager != null)
+        {
+            this.OnDisable();
+            return;
+        }
+        manager = this;
         DontDestroyOnLoad(this.gameObject);
         this.InitiateBanner();
     }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -78,6 +79,9 @@ public class JobTests {
         Tap("Home");
         Assert.Same(controller, GameGeneralController.controller);
         Assert.Single(SceneManager.GetActiveScene().GetRootGameObjects(), root => root.GetComponent<GameGeneralController>() != null);
+        Tap("Google");
+        Assert.Single(Regex.Matches(log.ToString(), "BANNER at LowerCenter"));
+        Assert.Single(Regex.Matches(log.ToString(), "Player Connected"));
     }
 
     [Fact]
