@@ -29,6 +29,7 @@ public class PlayServiceManager : MonoBehaviour {
     void OnEnable()
     {
         UM_GameServiceManager.OnPlayerConnected += OnPlayerConnected;
+        UM_GameServiceManager.OnPlayerConnected += SaveGoogleConnectionStatus;
         UM_GameServiceManager.OnPlayerDisconnected += OnPlayerDisconnected;
         UM_GameServiceManager.OnPlayerDisconnected += SaveGoogleConnectionStatus;
     }
@@ -36,6 +37,7 @@ public class PlayServiceManager : MonoBehaviour {
     void OnDisable()
     {
         UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
+        UM_GameServiceManager.OnPlayerConnected -= SaveGoogleConnectionStatus;
         UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
         UM_GameServiceManager.OnPlayerDisconnected -= SaveGoogleConnectionStatus;
     }
@@ -62,9 +64,10 @@ public class PlayServiceManager : MonoBehaviour {
         Debug.Log("Player Disconnected");
     }
 
+    // 1 once connected, 0 once disconnected.
     private void SaveGoogleConnectionStatus()
     {
-        PlayerPrefs.SetInt("isLoggedInGoogle", 1);
+        PlayerPrefs.SetInt("isLoggedInGoogle", SA_Singleton<UM_GameServiceManager>.instance.ConnectionSate == UM_ConnectionState.CONNECTED ? 1 : 0);
     }
 
     //Show Leaderboard

@@ -138,9 +138,10 @@ public class JobTests {
     public void J06_GoogleSignInAndLeaderboard() {
         Tap("Google");
         Assert.Contains("Name: " + Environment.UserName, log.ToString());
+        Assert.Equal(1, PlayerPrefs.GetInt("isLoggedInGoogle"));
         SA_Singleton<UM_GameServiceManager>.instance.Disconnect();
         Assert.Contains("Player Disconnected", log.ToString());
-        Assert.Equal(1, PlayerPrefs.GetInt("isLoggedInGoogle"));
+        Assert.Equal(0, PlayerPrefs.GetInt("isLoggedInGoogle"));
         Tap("Leaderboard");
         Assert.Contains("Tried to connect Google", log.ToString());
         Assert.DoesNotContain("Leaderboards shown", log.ToString());
