@@ -161,6 +161,8 @@ public static class Editor {
     static GameObject AddCanvas() {
         GameObject canvas = Make(null, "Canvas");
         canvas.AddComponent<Canvas>();
+        // A screen-space canvas stands at the screen's centre.
+        canvas.transform.localPosition = new Vector3(Screen.width / 2, Screen.height / 2);
         return canvas;
     }
 

@@ -98,9 +98,9 @@ public class MenuButtonController : MonoBehaviour {
 	}
 
 	public void OpenSettingPopup() {
-        // Positioned before parenting, and SetParent keeps the world position by default.
+        // Positioned after parenting, so it is centred on the canvas.
         GameObject setting = Instantiate<GameObject>(this.settingMenu);
-        setting.transform.localPosition = Vector3.zero;
 		setting.transform.SetParent (GameObject.Find("Canvas").transform);
+        setting.transform.localPosition = Vector3.zero;
 	}
 }

@@ -119,6 +119,7 @@ public class JobTests {
         foreach (string[] taps in new[] { new[] { "Settings" }, new[] { "Play", "Settings" } }) {
             Tap(taps);
             Assert.Equal("Settings", Text("Settings Popup(Clone)"));
+            Assert.Equal(Vector3.zero, Spot("Settings Popup(Clone)"));
             Tap("Close");
             Assert.Null(GameObject.Find("Settings Popup(Clone)"));
         }
