@@ -50,7 +50,7 @@ public class GameButtonController : MonoBehaviour {
 
     public void FoundDifference () {
 
-        GameObject circle = Instantiate ( redCircle, this.gameObject.GetComponent<RectTransform> ().localPosition, new Quaternion () ) as GameObject;
+        GameObject circle = Instantiate ( redCircle, this.gameObject.GetComponent<RectTransform> ().localPosition, new Quaternion () );
 
         circle.transform.SetParent ( GameObject.Find ( "Canvas" ).transform );
 
@@ -87,7 +87,7 @@ public class GameButtonController : MonoBehaviour {
         // position.
         if ( this.gameObject.transform.localPosition == buttonPosition ) {
 
-            GameObject circle = Instantiate ( redCircle, this.gameObject.GetComponent<RectTransform> ().localPosition, new Quaternion () ) as GameObject;
+            GameObject circle = Instantiate ( redCircle, this.gameObject.GetComponent<RectTransform> ().localPosition, new Quaternion () );
 
             circle.transform.SetParent ( GameObject.Find ( "Canvas" ).transform);
 
@@ -104,7 +104,7 @@ public class GameButtonController : MonoBehaviour {
 
         if ( this.gameObject.transform.localPosition == buttonPosition ) {
 
-            GameObject circle = Instantiate ( greenCircle, this.gameObject.GetComponent<RectTransform> ().localPosition, new Quaternion () ) as GameObject;
+            GameObject circle = Instantiate ( greenCircle, this.gameObject.GetComponent<RectTransform> ().localPosition, new Quaternion () );
 
             Debug.Log ( "Try to locate hint, length of buttonlist: " + GamePlayController.buttonLists.Count);
 

@@ -97,7 +97,7 @@ public class GamePlayController : MonoBehaviour
 		int count = 0;
 		foreach (Vector3 axis in this.axisList) {
 			if (this.prefabButton != null) {
-				currentButton = Instantiate (this.prefabButton, new Vector3(0,0),default(Quaternion)) as GameObject;
+				currentButton = Instantiate (this.prefabButton, new Vector3(0,0),default(Quaternion));
 				currentButton.GetComponent<RectTransform>().SetParent(this.canvas.transform);
 				currentButton.GetComponent<RectTransform>().localPosition = axis;
 				currentButton.name = "Button" + count + "A";
@@ -105,7 +105,7 @@ public class GamePlayController : MonoBehaviour
 				buttonLists.Add (this.currentButton);
                 // Kept so FindMatchingButton can map a tapped B button back to its A partner.
                 this.secondAxisList.Add(axis + new Vector3(0, 440, 0));
-				secondButton = Instantiate (this.prefabButton, new Vector3(0,0),default(Quaternion)) as GameObject;
+				secondButton = Instantiate (this.prefabButton, new Vector3(0,0),default(Quaternion));
 				secondButton.GetComponent<RectTransform>().SetParent(this.canvas.transform);
 				secondButton.GetComponent<RectTransform>().localPosition = axis + new Vector3(0, 440, 0);
 				secondButton.name = "Button" + count + "B";

@@ -32,7 +32,7 @@ public class MenuButtonController : MonoBehaviour {
 
 	public void Review() 
 	{
-		GameObject reviewGameObject = Instantiate (this.popupMenu, new Vector3 (0, 0, 0),default(Quaternion)) as GameObject;
+		GameObject reviewGameObject = Instantiate (this.popupMenu, new Vector3 (0, 0, 0),default(Quaternion));
 		reviewGameObject.transform.name = "Review";
 		reviewGameObject.transform.SetParent (GameObject.Find("Canvas").transform);
 		reviewGameObject.GetComponentInChildren<Text> ().text = "Would you like to give us a 5-star review?";
@@ -70,7 +70,7 @@ public class MenuButtonController : MonoBehaviour {
 	/// </summary>
 	public void OpenSharePopup(string comment) 
 	{
-		GameObject reviewGameObject = Instantiate (this.popupMenu, new Vector3 (0, 0, 0),default(Quaternion)) as GameObject;
+		GameObject reviewGameObject = Instantiate (this.popupMenu, new Vector3 (0, 0, 0),default(Quaternion));
 		if (string.Compare (comment, "ReviewComment") == 0) {
 			reviewGameObject.transform.name = "Review";
 			reviewGameObject.GetComponentInChildren<Text> ().text = this.ReviewComment;
