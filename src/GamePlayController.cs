@@ -178,8 +178,6 @@ public class GamePlayController : MonoBehaviour
     /// </summary>
     private void ReadAxisFromXML()
     {
-        Vector3 axisVector;
-        axisVector = new Vector3();
         int xValue = 0;
         int yValue = 0;
         int localIndex = 0;
@@ -196,27 +194,26 @@ public class GamePlayController : MonoBehaviour
             
             // The foreach casts every child to XmlElement, so a comment or text node under root
             // throws InvalidCastException.
-            foreach(XmlElement xl in axisNodes)
+            foreach(XmlElement node in axisNodes)
             {
-                Debug.Log("Current node name:" + xl.Name);
-                if (xl.Name == "AXIS")
+                Debug.Log("Current node name:" + node.Name);
+                if (node.Name == "AXIS")
                 {
-                    foreach (XmlElement tmp in xl)
+                    foreach (XmlElement coordinate in node)
                     {
                         // Any child not named X is read as Y. A missing X or Y keeps the value
                         // from the previous AXIS.
-                        if (tmp.Name == "X")
+                        if (coordinate.Name == "X")
                         {
-                            xValue = Int32.Parse(tmp.InnerText);
+                            xValue = Int32.Parse(coordinate.InnerText);
                         }
                         else
                         {
-                            yValue = Int32.Parse(tmp.InnerText);
+                            yValue = Int32.Parse(coordinate.InnerText);
                         }
                     }
-                    axisVector = new Vector3(xValue, yValue, 0);
                     // Throws if the file holds more AXIS entries than localAxisList has slots.
-                    localAxisList[localIndex] = axisVector;
+                    localAxisList[localIndex] = new Vector3(xValue, yValue, 0);
                     localIndex++;
                 }
             }
