@@ -70,30 +70,29 @@ public class MenuButtonController : MonoBehaviour {
 	/// </summary>
 	public void OpenSharePopup(string comment) 
 	{
-		GameObject reviewGameObject = Instantiate (this.popupMenu, new Vector3 (0, 0, 0),default(Quaternion));
+		GameObject popup = Instantiate (this.popupMenu, new Vector3 (0, 0, 0),default(Quaternion));
 		if (string.Compare (comment, "ReviewComment") == 0) {
-			reviewGameObject.transform.name = "Review";
-			reviewGameObject.GetComponentInChildren<Text> ().text = this.ReviewComment;
+			popup.transform.name = "Review";
+			popup.GetComponentInChildren<Text> ().text = this.ReviewComment;
 		} else if (string.Compare (comment, "ShareComment") == 0) {
-			reviewGameObject.transform.name = "Share";
-			reviewGameObject.GetComponentInChildren<Text> ().text = this.ShareComment;
+			popup.transform.name = "Share";
+			popup.GetComponentInChildren<Text> ().text = this.ShareComment;
 		} else if (string.Compare (comment, "MoreGameComment") == 0) {
-			reviewGameObject.transform.name = "More Game";
-			reviewGameObject.GetComponentInChildren<Text> ().text = this.MoreGameComment;
+			popup.transform.name = "More Game";
+			popup.GetComponentInChildren<Text> ().text = this.MoreGameComment;
 		} else if (string.Compare (comment, "ExitComment") == 0) {
-			reviewGameObject.transform.name = "Exit";
-			reviewGameObject.GetComponentInChildren<Text> ().text = this.ExitComment;
+			popup.transform.name = "Exit";
+			popup.GetComponentInChildren<Text> ().text = this.ExitComment;
 		}
 		// Requires an active object named Canvas, or .transform throws on the null from Find.
-		reviewGameObject.transform.SetParent (GameObject.Find("Canvas").transform);
-		reviewGameObject.transform.localPosition = new Vector3(0,0,0);
-		reviewGameObject.transform.localScale = new Vector3(1,1,0);
+		popup.transform.SetParent (GameObject.Find("Canvas").transform);
+		popup.transform.localPosition = new Vector3(0,0,0);
+		popup.transform.localScale = new Vector3(1,1,0);
 	}
 
 	public void DestroyPopup() {
 		// Removes the whole popup this button sits in, not just the button.
-		GameObject willDestroy = this.transform.parent.gameObject;
-		Destroy (willDestroy);
+		Destroy (this.transform.parent.gameObject);
 
 	}
 
