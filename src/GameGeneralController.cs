@@ -42,7 +42,7 @@ public class GameGeneralController : MonoBehaviour {
 		
 	}
 
-    // make GameGeneration "static", share the states
+    // make GameGeneralController "static", share the states
 
     void Awake()
     {

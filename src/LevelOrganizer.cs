@@ -115,7 +115,7 @@ public class LevelOrganizer : MonoBehaviour {
             }
 			// The name is the one-based level number that PlayPopupOpener parses; page 2 with i=0
 			// gives 25.
-			levels[i].name = (i+1+(this.currentPage*12)).ToString();
+			levels[i].name = (i+1+(this.currentPage*this.LEVELSINPAGE)).ToString();
 		}
     }
 
