@@ -70,7 +70,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J01_HomeKeepsOneControllerAndTheServiceWithItsBanner() {
+    public void HomeKeepsOneControllerAndTheServiceWithItsBanner() {
         GameGeneralController controller = GameGeneralController.controller;
         Assert.True(GameGeneralController.IsSoundOn && GameGeneralController.IsMusicOn);
         Assert.Contains("BANNER at LowerCenter", log.ToString());
@@ -85,13 +85,13 @@ public class JobTests {
     }
 
     [Fact]
-    public void J02_PlayOpensLevelSelect() {
+    public void PlayOpensLevelSelect() {
         Tap("Play");
         Assert.Equal("LevelSelect", Scene());
     }
 
     [Fact]
-    public void J03_ConfirmPopupsFollowTheirName() {
+    public void ConfirmPopupsFollowTheirName() {
         foreach (string[] job in new[] {
             new[] { "Review", "Review", "5-star review", "Opened http://www.google.com" },
             new[] { "Share", "Share", "share the game", "Opened https://play.google.com/store/apps/dev?id=0000000000000000000" },
@@ -115,7 +115,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J04_SettingsOpensAndCloses() {
+    public void SettingsOpensAndCloses() {
         foreach (string[] taps in new[] { new[] { "Settings" }, new[] { "Play", "Settings" } }) {
             Tap(taps);
             Assert.Equal("Settings", Text("Settings Popup(Clone)"));
@@ -126,7 +126,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J05_ContinueOpensTheLastLevelPlayed() {
+    public void ContinueOpensTheLastLevelPlayed() {
         Tap("Continue");
         Assert.Equal("1", Scene());
         Assert.Equal("0/5 Found", Text("Level Text"));
@@ -136,7 +136,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J06_GoogleSignInAndLeaderboard() {
+    public void GoogleSignInAndLeaderboard() {
         Tap("Google");
         Assert.Contains("Name: " + Environment.UserName, log.ToString());
         Assert.Equal(1, PlayerPrefs.GetInt("isLoggedInGoogle"));
@@ -151,14 +151,14 @@ public class JobTests {
     }
 
     [Fact]
-    public void J07_LevelGridFollowsFinishedLevels() {
+    public void LevelGridFollowsFinishedLevels() {
         PlayerPrefs.SetInt("finishedLevels", 2);
         Tap("Play");
         Assert.Equal("1Y 2Y 3G " + Locked(4, 9), Page());
     }
 
     [Fact]
-    public void J08_PagingRelabelsWithinTheFivePages() {
+    public void PagingRelabelsWithinTheFivePages() {
         PlayerPrefs.SetInt("finishedLevels", 14);
         Tap("Play", "Left");
         Assert.Equal("1Y 2Y 3Y 4Y 5Y 6Y 7Y 8Y 9Y 10Y 11Y 12Y", Page());
@@ -171,7 +171,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J09_LevelButtonsOpenTheLockedOrStartPopup() {
+    public void LevelButtonsOpenTheLockedOrStartPopup() {
         PlayerPrefs.SetInt("finishedLevels", 1);
         Tap("Play", "3");
         Assert.Equal("This level is locked", Text("Locked Popup(Clone)"));
@@ -188,19 +188,19 @@ public class JobTests {
     }
 
     [Fact]
-    public void J10_StartPopupPlayOpensTheLevel() {
+    public void StartPopupPlayOpensTheLevel() {
         Tap("Play", "1", "Play");
         Assert.Equal("1", Scene());
     }
 
     [Fact]
-    public void J11_HomeGoesBackHome() {
+    public void HomeGoesBackHome() {
         Tap("Play", "Home");
         Assert.Equal("Home", Scene());
     }
 
     [Fact]
-    public void J12_LevelOpensWithItsPicturesAndSpots() {
+    public void LevelOpensWithItsPicturesAndSpots() {
         Tap("Play", "1", "Play");
         Assert.Equal("Level 1 Original", Sprite(GameObject.Find("Original Image").transform));
         Assert.Equal("Level 1 Altered", Sprite(GameObject.Find("Revised Image").transform));
@@ -215,7 +215,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J13_TappingTheAlteredSpotMarksThePair() {
+    public void TappingTheAlteredSpotMarksThePair() {
         Tap("Play", "1", "Play", "Button2B");
         Assert.Null(GameObject.Find("Button2A"));
         Assert.Null(GameObject.Find("Button2B"));
@@ -225,7 +225,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J14_FifthFindShowsTheWinPopupAndAdvancesProgressOnce() {
+    public void FifthFindShowsTheWinPopupAndAdvancesProgressOnce() {
         Tap("Play", "1", "Play");
         FindAll();
         Assert.Equal("5/5 Found", Text("Level Text"));
@@ -242,7 +242,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J15_HintMarksTheFirstDifferenceNotFound() {
+    public void HintMarksTheFirstDifferenceNotFound() {
         Tap("Play", "1", "Play", "Hint");
         Assert.Equal("Watch A Video to get a hint?", Text("Hint Popup(Clone)"));
         Tap("No");
@@ -256,7 +256,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J16_WinPopupButtons() {
+    public void WinPopupButtons() {
         Tap("Play", "1", "Play");
         FindAll();
         Tap("Rate");
@@ -275,7 +275,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J17_LevelUpCountsUnlockedLevels() {
+    public void LevelUpCountsUnlockedLevels() {
         GameGeneralController.LevelUp();
         GameGeneralController.LevelUp();
         Assert.Equal(2, GameGeneralController.GetLevel());
